@@ -518,7 +518,7 @@ namespace Obvilix.WebControl
 
                     if (HttpContext.Current.Request.QueryString[PageUrlParameter] != null)
                     {
-                        qString = System.Text.RegularExpressions.Regex.Replace(qString, PageUrlParameter + "=\\d*", PageUrlParameter + "={0}");
+                        qString = System.Text.RegularExpressions.Regex.Replace(qString, PageUrlParameter + "=[^&]*", PageUrlParameter + "={0}");
                     }
                     else
                     {

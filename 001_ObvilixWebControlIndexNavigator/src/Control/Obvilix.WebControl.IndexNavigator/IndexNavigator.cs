@@ -176,7 +176,7 @@ namespace Obvilix.WebControl
                 _goToStr = "";
                 _lastPage = "";
                 _nextPage = "Next";
-                _nowAtFmt = ("Now at<span style='color:red;margin:0 2px'>{0}</span>");
+                _nowAtFmt = ("Now at<span style='color:red;margin:0 2px'>{1}</span>");
                 _previousPage = "Previous";
                 _totalRcdFmt = ("<span style='color:red;margin:0 2px'>{0}</span> Entry(s)");
             }
@@ -210,16 +210,16 @@ namespace Obvilix.WebControl
             {
                 string linkFormat = "<a href='" + HttpUtility.HtmlAttributeEncode(Url) + "'>{1}</a>";
                 if (PageIndex == 1)//是首页
-                    builder.Append(string.Format(InvalidLinkFormat,PreviousPage));
+                    builder.Append(string.Format(InvalidLinkFormat,string.Format(PreviousPage,_noClick,"")));
                 else
-                    builder.Append(string.Format(linkFormat, PageIndex - 1, PreviousPage));
+                    builder.Append(string.Format(linkFormat, PageIndex - 1, string.Format(PreviousPage,"",string.Format(_datahref,HttpUtility.HtmlAttributeEncode(string.Format(Url,PageIndex - 1))))));
 
                 builder.Append(Separator);
 
                 if(PageIndex<PageCount)
-                    builder.Append(string.Format(linkFormat, PageIndex + 1, NextPage));
+                    builder.Append(string.Format(linkFormat, PageIndex + 1, string.Format(NextPage,"",string.Format(_datahref,HttpUtility.HtmlAttributeEncode(string.Format(Url,PageIndex + 1))))));
                 else
-                    builder.Append(string.Format(InvalidLinkFormat, NextPage));              
+                    builder.Append(string.Format(InvalidLinkFormat, string.Format(NextPage,_noClick,"")));              
             }
 
             //页码列表
