@@ -22,6 +22,12 @@ namespace Obvilix.WebControl.Tests
             Assert.Contains("<a href='list.aspx?cat=1&amp;rc=45&amp;page=1'><div class=\"pageDown_btn f_fr\"><span class=\"p_prev \"  datahref=\"list.aspx?cat=1&amp;rc=45&amp;page=1\"  title='上一页'></span></a>", html);
             Assert.Contains("<a href='list.aspx?cat=1&amp;rc=45&amp;page=3'><span class=\"p_next \"  datahref=\"list.aspx?cat=1&amp;rc=45&amp;page=3\"  title='下一页'></span></div></a>", html);
             Assert.DoesNotContain("page=2", html);
+
+            // other parameters are kept whole, whatever their names and values
+            html = Pages.Render(Navigator(45, 2), "homepage=1&dir=a/b&rc=45&q={x}&src=s&pagesize=10&page=2");
+            Assert.Contains("<a href='list.aspx?homepage=1&amp;dir=a/b&amp;q={x}&amp;src=s&amp;pagesize=10&amp;rc=45&amp;page=3'>", html);
+            html = Pages.Render(Navigator(45, 2), "cat=1&page=2", "list/");
+            Assert.Contains("<a href='?cat=1&amp;rc=45&amp;page=3'>", html);
         }
 
         [Fact]

@@ -73,6 +73,13 @@ namespace Obvilix.WebControl.Tests
             Assert.Contains("</select><input", html);
             Assert.Contains("</p></div>", html);
 
+            pager = Pager();
+            pager.ShowPageIndexList = true;
+            pager.ShowGotoBox = true;
+            html = Pages.Render(pager, "cat=a'b&homepage=1&page=2");
+            Assert.Contains("<select onchange=\"location.href='list.aspx?cat=a\\u0027b&amp;homepage=1&amp;page={0}'.replace('{0}',this.value);\">", html);
+            Assert.Contains("location.href='list.aspx?cat=a\\u0027b&amp;homepage=1&amp;page={0}'.replace('{0}',Math.abs(obvilix_pg_t_i));", html);
+
             var right = Pager();
             right.ShowCustomizeText = true;
             right.CustomizeTextAlign = TalnoVan.CustomizeTextAlignEnum.Right;

@@ -518,7 +518,7 @@ namespace Obvilix.WebControl
 
                     if (HttpContext.Current.Request.QueryString[PageUrlParameter] != null)
                     {
-                        qString = System.Text.RegularExpressions.Regex.Replace(qString, PageUrlParameter + "=[^&]*", PageUrlParameter + "={0}");
+                        qString = System.Text.RegularExpressions.Regex.Replace(qString, "(?<=[?&])" + PageUrlParameter + "=[^&]*", PageUrlParameter + "={0}");
                     }
                     else
                     {
@@ -598,7 +598,7 @@ namespace Obvilix.WebControl
             string varName = CLEAR_PREFIX + "t_i";
             string txtVarName = CLEAR_PREFIX + "txt";
             string sb = @"<input{$text_class$} type=""text"" onmouseover=""this.focus();this.select();"" onkeyup='if(event.keyCode==13){this.nextSibling.click();}' /><input{$btn_class$} type=""button"" value=""{$goto_btn_text$}"" onclick=""var {$txt_var_name$}=this.previousSibling;var {$var_name$}=parseInt({$txt_var_name$}.value);if(!isNaN({$var_name$})&&Math.abs({$var_name$})<={$page_count$}&&Math.abs({$var_name$})!=0){location.href='{$url$}'.replace('{0}',Math.abs({$var_name$}));}else{{$txt_var_name$}.focus();{$txt_var_name$}.select();return;}"" />";
-            sb = sb.Replace("{$var_name$}", varName).Replace("{$page_count$}", PageCount.ToString()).Replace("{$url$}", QueryFormatString).Replace("{$txt_var_name$}", txtVarName).Replace("{$goto_btn_text$}", GotoButtonText).Replace("{$text_class$}", string.IsNullOrEmpty(GotoBoxTextBoxCssClass) ? string.Empty : string.Format(" class=\"{0}\"", GotoBoxTextBoxCssClass)).Replace("{$btn_class$}", string.IsNullOrEmpty(GotoBoxButtonCssClass) ? string.Empty : string.Format(" class=\"{0}\"", GotoBoxButtonCssClass));
+            sb = sb.Replace("{$var_name$}", varName).Replace("{$page_count$}", PageCount.ToString()).Replace("{$url$}", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(QueryFormatString))).Replace("{$txt_var_name$}", txtVarName).Replace("{$goto_btn_text$}", GotoButtonText).Replace("{$text_class$}", string.IsNullOrEmpty(GotoBoxTextBoxCssClass) ? string.Empty : string.Format(" class=\"{0}\"", GotoBoxTextBoxCssClass)).Replace("{$btn_class$}", string.IsNullOrEmpty(GotoBoxButtonCssClass) ? string.Empty : string.Format(" class=\"{0}\"", GotoBoxButtonCssClass));
             return sb;
         }
         /// <summary>
@@ -610,11 +610,11 @@ namespace Obvilix.WebControl
             StringBuilder sb = new StringBuilder();
             if (string.IsNullOrEmpty(PageListCssClass))
             {
-                sb.AppendFormat("<select onchange=\"location.href='{0}'.replace('{{0}}',this.value);\">", QueryFormatString);
+                sb.AppendFormat("<select onchange=\"location.href='{0}'.replace('{{0}}',this.value);\">", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(QueryFormatString)));
             }
             else
             {
-                sb.AppendFormat("<select onchange=\"location.href='{0}'.replace('{{0}}',this.value);\" class=\"{1}\">", QueryFormatString, PageListCssClass);
+                sb.AppendFormat("<select onchange=\"location.href='{0}'.replace('{{0}}',this.value);\" class=\"{1}\">", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(QueryFormatString)), PageListCssClass);
             }
             for (int i = 1; i <= PageCount; i++)
             {

@@ -91,17 +91,17 @@ namespace Obvilix.WebControl
                 if (_url.Trim().Length == 0&&System.Web.HttpContext.Current!=null)
                 {
                     var url=System.Web.HttpContext.Current.Request.Url.ToString();
-                    var idx=url.LastIndexOf('/');
+                    var idx=url.LastIndexOf('/', url.IndexOf('?') < 0 ? url.Length - 1 : url.IndexOf('?'));
                     var s2 = url.Substring(idx + 1);
                     var tmp = s2.IndexOf('?');
-                    if (tmp < 1)
+                    if (tmp < 0)
                     {
                         _url = s2 + "?rc=" + _rcdCnt.ToString();
                     }
                     else
                     {
                         _url = s2.Substring(0, tmp);
-                        var qs = System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(s2.Substring(tmp), @"&?page=?\w*", string.Empty), @"&?rc=?\w*&?", string.Empty);
+                        var qs = System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(s2.Substring(tmp), @"&?(?<=[?&])page=?\w*(?=&|$)", string.Empty), @"&?(?<=[?&])rc=?\w*(?=&|$)", string.Empty);
                         bool jhm = qs.Length <= 0;
                         _url += qs + (jhm?"?":"&") + "rc=" + RecordCount;
                     }
@@ -274,7 +274,7 @@ namespace Obvilix.WebControl
             }
             else
             {
-                string url = pageUrl + pageParaName + "={0}";
+                string url = pageUrl.Replace("{", "{{").Replace("}", "}}") + pageParaName + "={0}";
                 string linkFormat = "<a href='" + HttpUtility.HtmlAttributeEncode(url) + "'>{1}</a>";
                 if (PageIndex == 1)//是首页
                     backText += string.Format(PreviousPage, _noClick,"");
