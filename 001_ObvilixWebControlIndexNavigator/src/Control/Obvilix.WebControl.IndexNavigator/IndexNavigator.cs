@@ -91,7 +91,7 @@ namespace Obvilix.WebControl
                 if (_url.Trim().Length == 0&&System.Web.HttpContext.Current!=null)
                 {
                     var url=System.Web.HttpContext.Current.Request.Url.ToString();
-                    var idx=url.LastIndexOf('/', url.IndexOf('?') < 0 ? url.Length - 1 : url.IndexOf('?'));
+                    var idx=url.Split('?')[0].LastIndexOf('/');
                     var s2 = url.Substring(idx + 1);
                     var tmp = s2.IndexOf('?');
                     if (tmp < 0)
