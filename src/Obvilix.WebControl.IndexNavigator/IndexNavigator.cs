@@ -92,18 +92,18 @@ namespace Obvilix.WebControl
                 {
                     var url=System.Web.HttpContext.Current.Request.Url.ToString();
                     var idx=url.Split('?')[0].LastIndexOf('/');
-                    var s2 = url.Substring(idx + 1);
-                    var tmp = s2.IndexOf('?');
-                    if (tmp < 0)
+                    var fileAndQuery = url.Substring(idx + 1);
+                    var queryIdx = fileAndQuery.IndexOf('?');
+                    if (queryIdx < 0)
                     {
-                        _url = s2 + "?rc=" + _rcdCnt.ToString();
+                        _url = fileAndQuery + "?rc=" + _rcdCnt.ToString();
                     }
                     else
                     {
-                        _url = s2.Substring(0, tmp);
-                        var qs = System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(s2.Substring(tmp), @"&?(?<=[?&])page=?\w*(?=&|$)", string.Empty), @"&?(?<=[?&])rc=?\w*(?=&|$)", string.Empty);
-                        bool jhm = qs.Length <= 0;
-                        _url += qs + (jhm?"?":"&") + "rc=" + RecordCount;
+                        _url = fileAndQuery.Substring(0, queryIdx);
+                        var qs = System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(fileAndQuery.Substring(queryIdx), @"&?(?<=[?&])page=?\w*(?=&|$)", string.Empty), @"&?(?<=[?&])rc=?\w*(?=&|$)", string.Empty);
+                        bool noQuery = qs.Length <= 0;
+                        _url += qs + (noQuery?"?":"&") + "rc=" + RecordCount;
                     }
                 }
                 return _url;

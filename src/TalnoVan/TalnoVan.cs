@@ -653,11 +653,11 @@ namespace Obvilix.WebControl
         /// <returns>数字导航按钮HTML。</returns>
         string GetNumericButtonHtml()
         {
-            StringBuilder soran = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             //显示之前循环数字按按钮
             if (StartIndex != 1 && this.ShowMoreNumericButton && !EnableCustomizeLayout)
             {
-                soran.AppendFormat(GetMorePreviousNumericButton(), new object[0]);
+                sb.AppendFormat(GetMorePreviousNumericButton(), new object[0]);
             }
             //显示数字按钮
             for (int i = StartIndex; i <= EndIndex; i++)
@@ -671,14 +671,14 @@ namespace Obvilix.WebControl
                 {
                     tmpButton = string.Format(NumericButtonTextFormatString, string.Format(this.QueryFormatString, i), i);
                 }
-                soran.Append(tmpButton);
+                sb.Append(tmpButton);
             }
             //显示之后循环按钮
             if (this.EndIndex != this.PageCount && this.ShowMoreNumericButton && !EnableCustomizeLayout)
             {
-                soran.AppendFormat(GetMoreNextNumericButton(), new object[0]);
+                sb.AppendFormat(GetMoreNextNumericButton(), new object[0]);
             }
-            return soran.ToString();
+            return sb.ToString();
         }
 
         /// <summary>
