@@ -657,7 +657,7 @@ namespace Obvilix.WebControl
             //显示之前循环数字按按钮
             if (StartIndex != 1 && this.ShowMoreNumericButton && !EnableCustomizeLayout)
             {
-                sb.AppendFormat(GetMorePreviousNumericButton(), new object[0]);
+                sb.Append(GetMorePreviousNumericButton());
             }
             //显示数字按钮
             for (int i = StartIndex; i <= EndIndex; i++)
@@ -676,7 +676,7 @@ namespace Obvilix.WebControl
             //显示之后循环按钮
             if (this.EndIndex != this.PageCount && this.ShowMoreNumericButton && !EnableCustomizeLayout)
             {
-                sb.AppendFormat(GetMoreNextNumericButton(), new object[0]);
+                sb.Append(GetMoreNextNumericButton());
             }
             return sb.ToString();
         }
