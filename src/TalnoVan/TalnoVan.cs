@@ -535,7 +535,7 @@ namespace Obvilix.WebControl
                     #endregion
                 }
             }
-            set { _PageUrlParameter = value; }
+            set { _QueryFormatString = value; }
         }
 
         string _QueryFormatString;
