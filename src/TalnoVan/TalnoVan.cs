@@ -904,7 +904,7 @@ namespace Obvilix.WebControl
         /// 处理自定义主翻页器布局Html。
         /// </summary>
         /// <param name="RenderHtml">外部Html输出容器</param>
-        private void ProcessCustomeLayout(HtmlTextWriter RenderHtml)
+        private void ProcessCustomizeLayout(HtmlTextWriter RenderHtml)
         {
             if (this.CustomizeLayoutFormatString == null)
             {
@@ -967,7 +967,7 @@ namespace Obvilix.WebControl
                 InitObjects();
                 if (EnableCustomizeLayout)
                 {
-                    ProcessCustomeLayout(writer);
+                    ProcessCustomizeLayout(writer);
                 }
                 else
                 {
