@@ -588,6 +588,14 @@ namespace Obvilix.WebControl
         {
             return PageIndex + relativePage;
         }
+        /// <summary>
+        /// 返回可写入 HTML 属性内脚本字符串的页码链接格式化字符串。
+        /// </summary>
+        /// <returns>编码后的格式化字符串。</returns>
+        string GetScriptQueryFormatString()
+        {
+            return HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(QueryFormatString));
+        }
 
         /// <summary>
         /// 返回页码跳转栏 HTML。
@@ -598,7 +606,7 @@ namespace Obvilix.WebControl
             string varName = CLEAR_PREFIX + "t_i";
             string txtVarName = CLEAR_PREFIX + "txt";
             string sb = @"<input{$text_class$} type=""text"" onmouseover=""this.focus();this.select();"" onkeyup='if(event.keyCode==13){this.nextSibling.click();}' /><input{$btn_class$} type=""button"" value=""{$goto_btn_text$}"" onclick=""var {$txt_var_name$}=this.previousSibling;var {$var_name$}=parseInt({$txt_var_name$}.value);if(!isNaN({$var_name$})&&Math.abs({$var_name$})<={$page_count$}&&Math.abs({$var_name$})!=0){location.href='{$url$}'.replace('{0}',Math.abs({$var_name$}));}else{{$txt_var_name$}.focus();{$txt_var_name$}.select();return;}"" />";
-            sb = sb.Replace("{$var_name$}", varName).Replace("{$page_count$}", PageCount.ToString()).Replace("{$url$}", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(QueryFormatString))).Replace("{$txt_var_name$}", txtVarName).Replace("{$goto_btn_text$}", GotoButtonText).Replace("{$text_class$}", string.IsNullOrEmpty(GotoBoxTextBoxCssClass) ? string.Empty : string.Format(" class=\"{0}\"", GotoBoxTextBoxCssClass)).Replace("{$btn_class$}", string.IsNullOrEmpty(GotoBoxButtonCssClass) ? string.Empty : string.Format(" class=\"{0}\"", GotoBoxButtonCssClass));
+            sb = sb.Replace("{$var_name$}", varName).Replace("{$page_count$}", PageCount.ToString()).Replace("{$url$}", GetScriptQueryFormatString()).Replace("{$txt_var_name$}", txtVarName).Replace("{$goto_btn_text$}", GotoButtonText).Replace("{$text_class$}", string.IsNullOrEmpty(GotoBoxTextBoxCssClass) ? string.Empty : string.Format(" class=\"{0}\"", GotoBoxTextBoxCssClass)).Replace("{$btn_class$}", string.IsNullOrEmpty(GotoBoxButtonCssClass) ? string.Empty : string.Format(" class=\"{0}\"", GotoBoxButtonCssClass));
             return sb;
         }
         /// <summary>
@@ -610,11 +618,11 @@ namespace Obvilix.WebControl
             StringBuilder sb = new StringBuilder();
             if (string.IsNullOrEmpty(PageListCssClass))
             {
-                sb.AppendFormat("<select onchange=\"location.href='{0}'.replace('{{0}}',this.value);\">", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(QueryFormatString)));
+                sb.AppendFormat("<select onchange=\"location.href='{0}'.replace('{{0}}',this.value);\">", GetScriptQueryFormatString());
             }
             else
             {
-                sb.AppendFormat("<select onchange=\"location.href='{0}'.replace('{{0}}',this.value);\" class=\"{1}\">", HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(QueryFormatString)), PageListCssClass);
+                sb.AppendFormat("<select onchange=\"location.href='{0}'.replace('{{0}}',this.value);\" class=\"{1}\">", GetScriptQueryFormatString(), PageListCssClass);
             }
             for (int i = 1; i <= PageCount; i++)
             {
